@@ -1,0 +1,6 @@
+namespace Navigation
+{
+    public class Resource : _Microsoft.Android.Resource.Designer.Resource
+    {
+    }
+}
