@@ -1,0 +1,7 @@
+namespace CommonLibrary.Component
+{
+    public class JavaScriptActionEventArgs : EventArgs
+    {
+        public string JsonText { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace CommonLibrary.Model
+{
+    public class clsWebViewData
+    {
+        public string Command { get; set; }
+        public object Content { get; set; }
+    }
+}

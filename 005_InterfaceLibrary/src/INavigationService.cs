@@ -1,0 +1,11 @@
+namespace InterfaceLibrary
+{
+    public interface INavigationService
+    {
+        void GoToStartView();
+
+        void GoToCreditCard(string url);
+
+        Task PopView();
+    }
+}
