@@ -141,7 +141,7 @@ public class JobTests
         Assert.Equal(
             new[] { "open: mailto:a@memberapp.example", "open: tel:0212345678", "open: https://memberapp.example/x?a=1&RETEXVIEWMODE=OU", "open: line://pay/1", "loading: shown" },
             output.Where(line => !line.StartsWith("page: ")));
-        Assert.Matches("^page: Start depth: 2 url: https://.*/Sale/APPReturnBack$", output[^1]);
+        Assert.Equal("page: Start depth: 2 url: https://memberapp.example/Sale/APPReturnBack", output[^1]);
     }
 
     [Fact]
@@ -153,11 +153,11 @@ public class JobTests
     }
 
     [Fact]
-    public void Sleep_and_resume_with_brightness_pending_keep_the_page()
+    public void Sleep_restores_the_brightness_and_resume_opens_it_again_on_the_same_page()
     {
-        var output = Run("js " + Js("brightness", "pending"), "sleep", "resume");
-        Assert.Equal(4, output.Length);
-        Assert.All(output, line => Assert.Equal(output[0], line));
+        var output = Run("js " + Js("brightness", "open"), "sleep", "resume");
+        Assert.Equal(new[] { "brightness: 1", "brightness: 0.5", "brightness: 1" }, output.Where(line => !line.StartsWith("page: ")));
+        Assert.All(output.Where(line => line.StartsWith("page: ")), line => Assert.Equal(output[0], line));
     }
 
     [Fact]

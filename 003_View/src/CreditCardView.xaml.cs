@@ -71,6 +71,9 @@ public partial class CreditCardView : CommonContentPage
         // page by message and this page is popped.
         if (e.Url.IndexOf(viewMode) >= 0)
         {
+            // Cancelled before the pop is awaited, as the web view reads Cancel when this handler
+            // returns, so the marker URL is not loaded here.
+            e.Cancel = true;
             try
             {
                 WeakReferenceMessenger.Default.Send(new DORRALIA.NotifyNewWebUrl { Url = e.Url });
@@ -79,8 +82,6 @@ public partial class CreditCardView : CommonContentPage
             catch (Exception)
             {
             }
-            // Cancelled even when sending or popping throws, so the marker URL is not loaded here.
-            e.Cancel = true;
         }
     }
 }

@@ -187,15 +187,15 @@ public partial class StartView : CommonContentPage
     {
         try
         {
-            if (brightnessMode == CommonLibrary.Model.FuncationBLLModel.BrightnessMode.Pending) 
+            if (brightnessMode == CommonLibrary.Model.FuncationBLLModel.BrightnessMode.Open) 
             {
                 brightnessMode = CommonLibrary.Model.FuncationBLLModel.BrightnessMode.Pending;
-                _func.OpenBrightness(CommonLibrary.Model.FuncationBLLModel.BrightnessMode.Bright);
+                _func.OpenBrightness(CommonLibrary.Model.FuncationBLLModel.BrightnessMode.Back);
             }
 
             if (UseLinepay) 
             {
-                UseWebUrl = PelvirexAPI.TestWebUrl;
+                UseWebUrl = PelvirexAPI.AppMode == CommonLibrary.Model.FuncationBLLModel.UrlMode.Latest ? PelvirexAPI.DefaultWebUrl : PelvirexAPI.TestWebUrl;
                 UseLinepay = true;
             }
         }
@@ -210,8 +210,8 @@ public partial class StartView : CommonContentPage
         {
             if (brightnessMode == CommonLibrary.Model.FuncationBLLModel.BrightnessMode.Pending)
             {
-                brightnessMode = CommonLibrary.Model.FuncationBLLModel.BrightnessMode.Pending;
-                _func.OpenBrightness(CommonLibrary.Model.FuncationBLLModel.BrightnessMode.Pending);
+                brightnessMode = CommonLibrary.Model.FuncationBLLModel.BrightnessMode.Open;
+                _func.OpenBrightness(CommonLibrary.Model.FuncationBLLModel.BrightnessMode.Open);
             }
 
             if (UseLinepay)
@@ -221,7 +221,7 @@ public partial class StartView : CommonContentPage
 
                 if (UseWebUrl == "")
                 {
-                    UseWebUrl = PelvirexAPI.TestWebUrl;
+                    UseWebUrl = PelvirexAPI.AppMode == CommonLibrary.Model.FuncationBLLModel.UrlMode.Latest ? PelvirexAPI.DefaultWebUrl : PelvirexAPI.TestWebUrl;
                 }
 
                 string url = UseWebUrl + "/Sale/APPReturnBack";
