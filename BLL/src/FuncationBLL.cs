@@ -23,7 +23,7 @@ namespace BLL
     /// </summary>
     public class FuncationBLL : IFuncationBLL
     {
-        public float CurrentBrightValue { get; set; } = new float();
+        public float CurrentBrightValue { get; set; }
 
         public string GetMainPageUrl()
         {
@@ -56,7 +56,7 @@ namespace BLL
             return outString;
         }
 
-        public string UseWebUrl { get; set; } = "https://memberapp.example";
+        public string UseWebUrl { get; set; } = PelvirexAPI.DefaultWebUrl;
         private string _useWebUrl = "";
 
         //亮度控制
